@@ -21,9 +21,9 @@ namespace TVAMS.PresentationServices.Forms.Reports
             // it leaves selected.
             TVCTypesChoosenFrm.Display();
             IList<string> styles = TVCTypesChoosenFrm.Styles;
-            // With no selected style the loop never runs, ADTypeSQL stays "(" and the WHERE clause
-            // is malformed; at least one style must be chosen.
-            string ADTypeSQL = "(";
+            // With no selected style the loop never runs and ADTypeSQL is "(1 = 0)", so no row is
+            // kept.
+            string ADTypeSQL = styles.Count == 0 ? "(1 = 0)" : "(";
             for (int i = 0; i < styles.Count; i++)
             {
                 // Each style passes through int.Parse, so only integers reach the SQL, and a

@@ -32,9 +32,10 @@ public class PrintReportsTests
     }
 
     [Theory]
-    [InlineData(-1, "QC01,QC01,TGT01,QC01,QC01,QC01", "A,A,A,B,C,D", "3,3,3,1,1,1")]
-    [InlineData(1, "QC01,QC01,QC01,QC01,QC01", "A,A,B,C,D", "2,2,1,1,1")]
-    public void DailyScheduleKeepsThePickedStylesAndKindAndCountsRuns(int kind, string tapes, string subBlocks, string cutCounts)
+    [InlineData("Quảng cáo,Tự giới thiệu", -1, "QC01,QC01,TGT01,QC01,QC01,QC01", "A,A,A,B,C,D", "3,3,3,1,1,1")]
+    [InlineData("Quảng cáo,Tự giới thiệu", 1, "QC01,QC01,QC01,QC01,QC01", "A,A,B,C,D", "2,2,1,1,1")]
+    [InlineData("", -1, "", "", "")]
+    public void DailyScheduleKeepsThePickedStylesAndKindAndCountsRuns(string picked, int kind, string tapes, string subBlocks, string cutCounts)
     {
         EventHandler answer = null;
         answer = (sender, e) =>
@@ -43,8 +44,8 @@ public class PrintReportsTests
             if (form == null) return;
             Application.Idle -= answer;
             CheckedListBox adTypes = form.Controls.OfType<CheckedListBox>().Single();
-            adTypes.SetItemChecked(adTypes.Items.IndexOf("Quảng cáo"), true);
-            adTypes.SetItemChecked(adTypes.Items.IndexOf("Tự giới thiệu"), true);
+            foreach (string name in picked.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                adTypes.SetItemChecked(adTypes.Items.IndexOf(name), true);
             ((Button)form.AcceptButton).PerformClick();
         };
         Application.Idle += answer;
