@@ -108,12 +108,19 @@ SELECT	bn.StartTime AS [Time],
             // DuplicateNameException if a column of that name already exists.
             if (dataSet.Tables.Count > 0)
             {
+                // The query orders by start time, sub-block order and spot order only, so the
+                // sub-blocks of two breaks that start together would interleave; the break name
+                // is added to the sort, as in the programme schedule's ORDER BY.
+                dataSet.Tables[0].DefaultView.Sort = "STime, BlockN, BlockOrder, SpotOrd";
+                DataTable sorted = dataSet.Tables[0].DefaultView.ToTable();
+                dataSet.Tables.RemoveAt(0);
+                dataSet.Tables.Add(sorted);
                 dataSet.Tables[0].Columns.Add("CUTCOUNT", typeof(int));
                 int j = 0;
                 int cutCnt = 1;
-                // Rows come back ordered by break start time, sub-block order and spot order, so
-                // rows of one sub-block are contiguous; each run of equal SubBlockCode gets its
-                // length as CUTCOUNT, e.g. codes A,A,A,B give 3,3,3,1.
+                // Rows are ordered by break start time, break name, sub-block order and spot
+                // order, so rows of one sub-block are contiguous; each run of equal SubBlockCode
+                // gets its length as CUTCOUNT, e.g. codes A,A,A,B give 3,3,3,1.
                 for (int i = 0; i < dataSet.Tables[0].Rows.Count; i++)
                 {
                     cutCnt = 1;

@@ -32,10 +32,11 @@ public class PrintReportsTests
     }
 
     [Theory]
-    [InlineData("Quảng cáo,Tự giới thiệu", -1, "QC01,QC01,TGT01,QC01,QC01,QC01", "A,A,A,B,C,D", "3,3,3,1,1,1")]
-    [InlineData("Quảng cáo,Tự giới thiệu", 1, "QC01,QC01,QC01,QC01,QC01", "A,A,B,C,D", "2,2,1,1,1")]
-    [InlineData("", -1, "", "", "")]
-    public void DailyScheduleKeepsThePickedStylesAndKindAndCountsRuns(string picked, int kind, string tapes, string subBlocks, string cutCounts)
+    [InlineData(13, "Quảng cáo,Tự giới thiệu", -1, "QC01,QC01,TGT01,QC01,QC01,QC01", "A,A,A,B,C,D", "3,3,3,1,1,1")]
+    [InlineData(13, "Quảng cáo,Tự giới thiệu", 1, "QC01,QC01,QC01,QC01,QC01", "A,A,B,C,D", "2,2,1,1,1")]
+    [InlineData(13, "", -1, "", "", "")]
+    [InlineData(15, "Quảng cáo", -1, "QC02,QC02,QC02", "E,E,D", "2,2,1")]
+    public void DailyScheduleKeepsThePickedStylesAndKindAndCountsRuns(int day, string picked, int kind, string tapes, string subBlocks, string cutCounts)
     {
         EventHandler answer = null;
         answer = (sender, e) =>
@@ -50,7 +51,7 @@ public class PrintReportsTests
         };
         Application.Idle += answer;
 
-        DataSet schedule = PrintReports.GetLichphatngay(Day, kind);
+        DataSet schedule = PrintReports.GetLichphatngay(new DateTime(2026, 12, day), kind);
 
         Assert.Equal(tapes, Column(schedule, "TapeCode"));
         Assert.Equal(subBlocks, Column(schedule, "SubBlockCode"));
@@ -105,7 +106,7 @@ public class PrintReportsTests
     public void MinValueDropsTheDateFilter()
     {
         Assert.Equal("QC02,CT01,QC01", Column(PrintReports.GetPhieuHuyLichPhatSong(DateTime.MinValue), "MaBang"));
-        Assert.Equal(10, PrintReports.GetLichphatngay2(DateTime.MinValue, -1, "").Tables[0].Rows.Count);
+        Assert.Equal(13, PrintReports.GetLichphatngay2(DateTime.MinValue, -1, "").Tables[0].Rows.Count);
     }
 
     [Fact]
@@ -132,8 +133,8 @@ public class PrintReportsTests
     {
         DataSet counts = PrintReports.GetLichPhatSongThang2();
 
-        Assert.Equal(2, Convert.ToInt32(Row(counts, "SubBlockName1", "D")["SpotCount"]));
-        Assert.Equal(14, counts.Tables[0].Rows.Cast<DataRow>().Sum(row => Convert.ToInt32(row["SpotCount"])));
+        Assert.Equal(2, Convert.ToInt32(Row(counts, "SubBlockName1", "E")["SpotCount"]));
+        Assert.Equal(17, counts.Tables[0].Rows.Cast<DataRow>().Sum(row => Convert.ToInt32(row["SpotCount"])));
     }
 
     [Fact]
