@@ -170,7 +170,7 @@ SELECT	bn.StartTime AS [Time],
                     // pass overwrites that row.
                     for (int z = i; z < dataSet.Tables[0].Rows.Count && z <= cutCnt + i; z++)
                     {
-                        dataSet.Tables[0].Rows[z]["CUTHOUR"] = (DateTime)dataSet.Tables[0].Rows[i]["Time"];
+                        dataSet.Tables[0].Rows[z]["CUTHOUR"] = dataSet.Tables[0].Rows[i]["Time"];
                     }
                     i = j - 1;
                 }
